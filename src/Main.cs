@@ -12,7 +12,7 @@ namespace Getaway
         bool waitingAgain = false;
         int timeToWait;
         Ped ped;
-        string theSound = "scripts\\YouCantParkThere.wav";
+        string theSound = System.IO.Path.Combine("scripts", "YouCantParkThere.wav");
         public Main()
         {
             Tick += onTick;

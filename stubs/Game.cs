@@ -1,4 +1,4 @@
-// Stand-in for the game and its script host, on a flat world.
+// Stand-in for the game and its script host.
 using System;
 using System.Collections.Generic;
 using GTA.Math;
@@ -114,7 +114,7 @@ namespace GTA
         public static Ped CreatePed(PedHash hash, Vector3 position)
         {
             Peds.Add(new Ped { Position = position });
-            Game.Log(hash + " created " + position.DistanceTo(Game.Player.Character.Position).ToString("0") + " away");
+            Game.Log(hash + " created " + Round(position.DistanceTo(Game.Player.Character.Position)) + " away");
             return Peds[Peds.Count - 1];
         }
     }

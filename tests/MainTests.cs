@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using GTA;
 using Xunit;
 
@@ -34,7 +36,10 @@ public class MainTests
     [Fact]
     public void OfficerArrives()
     {
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
         Assert.Same(player.CurrentVehicle, Arrive().Task.LookAtTarget);
+        Assert.Contains("not found: " + Path.Combine("scripts", "YouCantParkThere.wav"), output.ToString());
     }
 
     [Fact]
