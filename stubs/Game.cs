@@ -84,13 +84,7 @@ namespace GTA
             NoLongerNeeded = true;
         }
 
-        public void Walk()
-        {
-            Vector3 to = GoToTarget.Position;
-            double part = Min(1, 0.2 / Position.DistanceTo(to));
-            Position.X += (to.X - Position.X) * part;
-            Position.Y += (to.Y - Position.Y) * part;
-        }
+        public void Walk() => Position.X += Max(-0.2, Min(0.2, GoToTarget.Position.X - Position.X));
 
         public void GoTo(Entity target) => GoToTarget = target;
 
@@ -114,7 +108,7 @@ namespace GTA
         public static Ped CreatePed(PedHash hash, Vector3 position)
         {
             Peds.Add(new Ped { Position = position });
-            Game.Log(hash + " created " + Round(position.DistanceTo(Game.Player.Character.Position)) + " away");
+            Game.Log(hash + " created " + position.DistanceTo(Game.Player.Character.Position) + " away");
             return Peds[Peds.Count - 1];
         }
     }
@@ -124,16 +118,11 @@ namespace GTA.Math
 {
     public struct Vector3
     {
-        static Random random = new Random();
-        public double X, Y;
+        public double X;
 
-        public double DistanceTo(Vector3 other) => Sqrt(Pow(X - other.X, 2) + Pow(Y - other.Y, 2));
+        public double DistanceTo(Vector3 other) => Abs(X - other.X);
 
-        public Vector3 Around(float distance)
-        {
-            double angle = random.NextDouble() * 2 * PI;
-            return new Vector3 { X = X + distance * Cos(angle), Y = Y + distance * Sin(angle) };
-        }
+        public Vector3 Around(float distance) => new Vector3 { X = X + distance };
     }
 }
 
