@@ -40,7 +40,7 @@ namespace Getaway
 
             // Only checks for arrival while no timer is running, and only while the player is
             // still in an upside-down car, so leaving the car or righting it stops the sound from
-            // playing.
+            // playing but starts the timer, as a dead officer does.
             if (ped != null && !waitingAgain)
             {
                 if (Game.Player.Character.IsInVehicle())
@@ -57,7 +57,11 @@ namespace Getaway
                         }
                     }
                 }
-
+                if (ped.IsDead || Game.Player.Character.CurrentVehicle?.IsUpsideDown != true)
+                {
+                    waitingAgain = true;
+                    timeToWait = Game.GameTime;
+                }
             }
 
             if (waitingAgain == true)

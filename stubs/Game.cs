@@ -70,7 +70,7 @@ namespace GTA
     {
         public Vehicle CurrentVehicle;
         public Entity GoToTarget, LookAtTarget;
-        public bool NoLongerNeeded;
+        public bool NoLongerNeeded, IsDead;
         public Ped Task => this;
 
         public bool IsInVehicle() => CurrentVehicle != null;

@@ -53,6 +53,11 @@ public class MainTests
         main.OnTick();
         main.OnTick();
         Assert.NotSame(officer, Assert.Single(World.Peds));
+        player.CurrentVehicle = null;
+        main.OnTick();
+        Game.GameTime = 60000;
+        main.OnTick();
+        Assert.Empty(World.Peds);
     }
 
     [Fact]
