@@ -64,7 +64,7 @@ namespace Getaway
                 }
             }
 
-            if (waitingAgain == true)
+            if (waitingAgain)
             {
                 // From 5 seconds on this runs every tick, but the reference is kept so the officer
                 // can still be deleted later.
@@ -98,7 +98,7 @@ namespace Getaway
         {
             if (System.IO.File.Exists(soundFileName))
             {
-                System.Media.SoundPlayer player = new System.Media.SoundPlayer(soundFileName);
+                SoundPlayer player = new SoundPlayer(soundFileName);
                 // Play is asynchronous, so the tick does not wait for the sound.
                 player.Play();
             }
